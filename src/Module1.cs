@@ -42,7 +42,7 @@ internal partial class Module1
 	internal static Progress AppDomainUnloadProgress;
 
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* __onexitend_app_domain;
+	internal static unsafe void** __onexitend_app_domain;
 
 	[FixedAddressValueType]
 	internal static unsafe void* StateObjectHandle;
@@ -59,10 +59,12 @@ internal partial class Module1
 
 	/// <summary>
 	/// Holds the app-domain exit list start encoded with EncodePointer; __onexitend_app_domain is
-	/// the encoded end, and the list holds up to __exit_list_size_app_domain entries.
+	/// the encoded end, and the list holds up to __exit_list_size_app_domain entries. Its entries
+	/// are function pointers kept as void*, as Mono cannot compile a pointer to a function pointer
+	/// type.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+	internal static unsafe void** __onexitbegin_app_domain;
 
 	[DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
 	[SecurityCritical]
@@ -96,6 +98,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyContainerBase(_Container_base12* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -104,6 +107,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyIteratorBase(_Iterator_base12* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -120,6 +124,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyRefCountBase(_Ref_count_base* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -162,26 +167,32 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientLobbyGameCreatedCallback(CClient.CCallbackInternal_OnLobbyGameCreated* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientAvatarImageLoadedCallback(CClient.CCallbackInternal_OnAvatarImageLoaded* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientP2PSessionConnectFailCallback(CClient.CCallbackInternal_OnP2PSessionConnectFail* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientIPCFailureCallback(CClient.CCallbackInternal_OnIPCFailure* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientSteamShutdownCallback(CClient.CCallbackInternal_OnSteamShutdown* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyClientGameOverlayActivatedCallback(CClient.CCallbackInternal_OnGameOverlayActivated* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -231,38 +242,47 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerConnectedCallback(CServer.CCallbackInternal_OnSteamServersConnected* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerConnectFailureCallback(CServer.CCallbackInternal_OnSteamServersConnectFailure* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerDisconnectedCallback(CServer.CCallbackInternal_OnSteamServersDisconnected* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerPolicyResponseCallback(CServer.CCallbackInternal_OnPolicyResponse* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerClientApproveCallback(CServer.CCallbackInternal_OnGSClientApprove* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerClientDenyCallback(CServer.CCallbackInternal_OnGSClientDeny* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerClientKickCallback(CServer.CCallbackInternal_OnGSClientKick* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerP2PSessionRequestCallback(CServer.CCallbackInternal_OnP2PSessionRequest* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyServerP2PSessionConnectFailCallback(CServer.CCallbackInternal_OnP2PSessionConnectFail* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -315,26 +335,32 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyDataUpdatedCallback(CLobby.CCallbackInternal_OnDataUpdatedCallback* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyGameServerCreatedCallback(CLobby.CCallbackInternal_OnGameServerCreated* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyPersonaStateChangeCallback(CLobby.CCallbackInternal_OnPersonaStateChange* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyDataUpdateCallback(CLobby.CCallbackInternal_OnDataUpdate* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyChatUpdateCallback(CLobby.CCallbackInternal_OnChatUpdate* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLobbyChatMsgCallback(CLobby.CCallbackInternal_OnChatMsg* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -363,6 +389,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyElValue(el* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -393,6 +420,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyEoValue(eo* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -420,6 +448,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyNativeString(bt* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -460,20 +489,22 @@ internal partial class Module1
 	internal static extern unsafe void DestroyGiValue(gi* p0);
 
 	/// <summary>
-	/// An empty DllImport library name leaves the entry point to be resolved from the mixed
-	/// module's own native imports.
+	/// DestroyGoValue is the module's own native code, so it is imported from the module's native
+	/// half.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("cytevan.steam.native", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	internal static extern unsafe void DestroyGoValue(go* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyHdStorage(hd._Bxty* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyHeStorage(he._Bxty* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -482,11 +513,13 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyHkValue(
 		hk* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyHqValue(hq* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -499,6 +532,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyEsValue(es* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -511,6 +545,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyErValue(er* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -528,6 +563,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyEqValue(eq* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -545,10 +581,12 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLkValue(lk* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyLgValue(lg* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -590,10 +628,12 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyMbValue(mb* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void DestroyNhValue(nh* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -625,7 +665,7 @@ internal partial class Module1
 	internal static extern unsafe uint GetServerIP(servernetadr_t* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe sbyte* strncpy(sbyte* p0, sbyte* p1, ulong p2);
 
@@ -646,16 +686,16 @@ internal partial class Module1
 	internal static extern unsafe ISteamNetworking* SteamGameServerNetworking();
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern ulong SteamGameServer_GetSteamID();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SteamGameServer_RunCallbacks();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void SteamGameServer_Shutdown();
@@ -674,7 +714,7 @@ internal partial class Module1
 	internal static extern unsafe ISteamFriends* SteamFriends();
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void Sleep(uint p0);
 
@@ -688,14 +728,15 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe ulong SteamIDToUInt64(CSteamID* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	internal static extern unsafe int atoi(sbyte* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("ADVAPI32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int RegCloseKey(HKEY__* p0);
@@ -709,7 +750,7 @@ internal partial class Module1
 	internal static extern unsafe ISteamUser* SteamUser();
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("ADVAPI32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int RegQueryValueExA(
 		HKEY__* p0,
@@ -719,7 +760,7 @@ internal partial class Module1
 		byte* p4,
 		uint* p5);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("ADVAPI32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe int RegOpenKeyExA(
@@ -729,12 +770,12 @@ internal partial class Module1
 		uint p3,
 		HKEY__** p4);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SteamAPI_Shutdown();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void DeleteCriticalSection(_RTL_CRITICAL_SECTION* p0);
@@ -743,13 +784,13 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe ISteamApps* SteamApps();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void SteamAPI_RunCallbacks();
 
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe void InitializeCriticalSection(_RTL_CRITICAL_SECTION* p0);
 
@@ -762,33 +803,35 @@ internal partial class Module1
 	internal static extern unsafe ISteamClient* SteamClient();
 
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool SteamAPI_Init();
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("USER32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe int MessageBoxA(HWND__* p0, sbyte* p1, sbyte* p2, uint p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("steam_api64", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern bool SteamAPI_RestartAppIfNecessary(uint p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void OutputDebugStringA(sbyte* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void delete(void* p0, ulong p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("cytevan.steam.native")]
 	internal static extern unsafe void* @new(ulong p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -801,11 +844,11 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	internal static extern void _cexit();
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void abort();
 
@@ -815,10 +858,10 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern void terminate();
@@ -1719,7 +1762,7 @@ internal partial class Module1
 			// The list start is stored encoded with EncodePointer, and the end starts equal to the
 			// start to mark an empty list; readers must call DecodePointer before using the
 			// pointer.
-			asa = (delegate*<void>*)EncodePointer(buffer.ToPointer());
+			asa = (void**)EncodePointer(buffer.ToPointer());
 			ase = asa;
 			asb = 32uL;
 			result = 1;
@@ -1736,7 +1779,7 @@ internal partial class Module1
 		if (EnsureStateObject() == true)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = (void**)EncodePointer(intPtr.ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32uL;
 		}
