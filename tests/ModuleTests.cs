@@ -103,6 +103,7 @@ public unsafe class ModuleTests
 			{
 				Assert.Equal(0, Module1._atexit_m(i < 32 ? &First : &Later));
 			}
+			Assert.Equal(64uL, Module1.asb);
 			Module1._exit_callback();
 			Assert.Equal(new string('B', 8) + new string('A', 32), log.ToString());
 			Assert.False(Module1.HasStateObject());
