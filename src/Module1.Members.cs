@@ -298,8 +298,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void awd([In][Out] CLobby* t)
 	{
-		DestroyEqValue((eq*)((byte*)t + 168));
-		DestroyErValue((er*)((byte*)t + 136));
+		DestroyEqValue((eq*)((byte*)t + 184));
+		DestroyErValue((er*)((byte*)t + 144));
 		DestroyEsValue((es*)((byte*)t + 104));
 		DestroyLobbyChatMsgCallback((CLobby.CCallbackInternal_OnChatMsg*)((byte*)t + 88));
 		DestroyLobbyChatUpdateCallback((CLobby.CCallbackInternal_OnChatUpdate*)((byte*)t + 72));

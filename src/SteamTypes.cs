@@ -55,9 +55,9 @@ namespace cytevan.steam
 	}
 
 	/// <summary>
-	/// A flag byte at 0, six callback members at 8, 24 … 88, then three 32-byte call results: es
-	/// at 104, er at 136 and eq at 168. A call result holds its vtable pointer, the call handle at
-	/// 8, the object and the member function.
+	/// A flag byte at 0, six callback members at 8, 24 … 88, then three 40-byte call results: es
+	/// at 104, er at 144 and eq at 184. A call result is a callback member followed by the call
+	/// handle at 16, the object and the member function.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 224)]
 	internal struct CLobby

@@ -13,9 +13,9 @@ struct callback_base {
 	int32_t callback;
 };
 
-/* A call result: vtable pointer, call handle, object, member function. */
+/* A call result: a callback member, then the call handle, object and member function. */
 struct call_result {
-	void *vtable;
+	struct callback_base base;
 	uint64_t call;
 	void *object;
 	void *function;

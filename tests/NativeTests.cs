@@ -48,7 +48,7 @@ public unsafe class NativeTests
 		}
 		foreach (int offset in callResults)
 		{
-			*(ulong*)(t + offset + 8) = 42;
+			*(ulong*)(t + offset + 16) = 42;
 		}
 		return t;
 	}
@@ -56,7 +56,7 @@ public unsafe class NativeTests
 	[Fact]
 	public void DeleteRunsTheDestructorWhateverTheFlagsAndFreesOnlyWithBit0()
 	{
-		int[] lobbyCallbacks = { 8, 24, 40, 56, 72, 88 }, lobbyCallResults = { 104, 136, 168 };
+		int[] lobbyCallbacks = { 8, 24, 40, 56, 72, 88 }, lobbyCallResults = { 104, 144, 184 };
 		byte* lobby = Registered(224, lobbyCallbacks, lobbyCallResults);
 		byte* client = Registered(96, new[] { 0, 16, 32, 48, 64, 80 }, new int[0]);
 		byte* server = Registered(144, new[] { 0, 16, 32, 48, 64, 80, 96, 112, 128 }, new int[0]);
@@ -69,7 +69,7 @@ public unsafe class NativeTests
 		}
 		foreach (int offset in lobbyCallResults)
 		{
-			Assert.Equal(0uL, *(ulong*)(lobby + offset + 8));
+			Assert.Equal(0uL, *(ulong*)(lobby + offset + 16));
 		}
 		for (int offset = 0; offset < 96; offset += 16)
 		{
