@@ -30,53 +30,53 @@ internal partial class Module1
 	/// Set once the process exit list is built; cleared when it has run.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool apl;
+	internal static bool ProcessExitListBuilt;
 
 	/// <summary>
 	/// Set once the native part has started; cleared when it has ended.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool apr;
+	internal static bool NativeStarted;
 
 	/// <summary>
 	/// Set while the C runtime's exit (_cexit) is still owed.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool apo;
+	internal static bool CRuntimeExitPending;
 
 	/// <summary>
 	/// Set once the default domain has started.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool apj;
+	internal static bool DefaultDomainStarted;
 
 	/// <summary>
 	/// Counts the loads not yet unloaded; the unload that brings it to 0 runs the process exit.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static int apm;
+	internal static int LoadCount;
 
 	/// <summary>
 	/// The head of the facet registration list.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe _Fac_node* aru;
+	internal static unsafe _Fac_node* FacetListHead;
 
 	[FixedAddressValueType]
 	internal static _Fac_tidy_reg_t FacetTidyRegistration;
 
 	/// <summary>
-	/// The process exit list: asa is its start and ase its end, both encoded with EncodePointer;
-	/// it holds up to asb entries.
+	/// The process exit list: __onexitbegin_m is its start and __onexitend_m its end, both encoded
+	/// with EncodePointer; it holds up to __exit_list_size_m entries.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe void** asa;
+	internal static unsafe void** __onexitbegin_m;
 
 	[FixedAddressValueType]
-	internal static unsafe void** ase;
+	internal static unsafe void** __onexitend_m;
 
 	[FixedAddressValueType]
-	internal static ulong asb;
+	internal static ulong __exit_list_size_m;
 
 	/// <summary>
 	/// Plays the C++ module constructor, so the module starts the first time it is used.
@@ -97,7 +97,7 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal unsafe static void azg([In][Out] LanguageSupport* t)
+	internal unsafe static void RunLoadStages([In][Out] LanguageSupport* t)
 	{
 		// The load's stages in order; each stage sets its own failure message first.
 		OnDefaultAppDomainInitFailure(t);
@@ -107,11 +107,11 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal static void ays()
+	internal static void InitializeDefaultAppDomain()
 	{
 		if (ShouldRunNativeExit())
 		{
-			if (ayp() && !apr && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
+			if (HasNativePart() && !NativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
 			{
 				// Native start-up must not run managed code under the loader lock, so the load
 				// fails at this stage instead.
@@ -122,24 +122,24 @@ internal partial class Module1
 				// This module has no native initializers to run while initializing.
 				__scrt_current_native_startup_state = __scrt_native_startup_state.initializing;
 				__scrt_current_native_startup_state = __scrt_native_startup_state.initialized;
-				apo = true;
-				apr = true;
+				CRuntimeExitPending = true;
+				NativeStarted = true;
 			}
-			if (ayo() && !apl)
+			if (HasPerProcessPart() && !ProcessExitListBuilt)
 			{
 				_initatexit_m();
 				RegisterExitCleanup();
-				apl = true;
+				ProcessExitListBuilt = true;
 			}
 		}
-		apj = true;
+		DefaultDomainStarted = true;
 	}
 
 	/// <summary>
 	/// The module has a per-process part: its exit list and RegisterExitCleanup.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ayo()
+	internal static bool HasPerProcessPart()
 	{
 		return true;
 	}
@@ -148,13 +148,13 @@ internal partial class Module1
 	/// The module has a native part.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ayp()
+	internal static bool HasNativePart()
 	{
 		return true;
 	}
 
 	[SecurityCritical]
-	internal unsafe static void azj()
+	internal unsafe static void RunLastDomainExit()
 	{
 		// The last domain's exit.
 		if (IsNativeInitialized())
@@ -163,7 +163,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void azz()
+	internal unsafe static void TidyFacetsAtExit()
 	{
 		fixed (_Fac_tidy_reg_t* tidy = &FacetTidyRegistration)
 		{
@@ -172,13 +172,13 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal unsafe static void bad(object value)
+	internal unsafe static void AllocStateObject(object value)
 	{
 		StateObjectHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
 	[SecurityCritical]
-	internal unsafe static object bae()
+	internal unsafe static object GetStateObjectTarget()
 	{
 		if (StateObjectHandle != null)
 		{
@@ -188,7 +188,7 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal unsafe static void baf()
+	internal unsafe static void FreeStateObject()
 	{
 		GCHandle.FromIntPtr(new IntPtr(StateObjectHandle)).Free();
 		StateObjectHandle = null;
@@ -203,21 +203,21 @@ internal partial class Module1
 		{
 			try
 			{
-				if (asa != null)
+				if (__onexitbegin_m != null)
 				{
-					void** begin = (void**)DecodePointer(asa);
-					void** end = (void**)DecodePointer(ase);
+					void** begin = (void**)DecodePointer(__onexitbegin_m);
+					void** end = (void**)DecodePointer(__onexitend_m);
 					ulong count = (ulong)(end - begin);
-					if (count == asb)
+					if (count == __exit_list_size_m)
 					{
 						// A full block is doubled; the entries keep their order.
-						begin = (void**)Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((long)asb * 2 * sizeof(void*))).ToPointer();
-						asb *= 2;
-						asa = (void**)EncodePointer(begin);
+						begin = (void**)Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((long)__exit_list_size_m * 2 * sizeof(void*))).ToPointer();
+						__exit_list_size_m *= 2;
+						__onexitbegin_m = (void**)EncodePointer(begin);
 						end = begin + count;
 					}
 					*end = (void*)fn;
-					ase = (void**)EncodePointer(end + 1);
+					__onexitend_m = (void**)EncodePointer(end + 1);
 					result = 0;
 				}
 			}
@@ -232,7 +232,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void _exit_callback()
 	{
-		RunExitList(ref asa, ref ase, ref asb);
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size_m);
 	}
 
 	[SecurityCritical]
@@ -267,7 +267,7 @@ internal partial class Module1
 	/// <summary>
 	/// ~CClient: its callback members, the last declared first.
 	/// </summary>
-	internal unsafe static void auv([In][Out] CClient* t)
+	internal unsafe static void DestroyClient([In][Out] CClient* t)
 	{
 		DestroyClientGameOverlayActivatedCallback((CClient.CCallbackInternal_OnGameOverlayActivated*)((byte*)t + 80));
 		DestroyClientSteamShutdownCallback((CClient.CCallbackInternal_OnSteamShutdown*)((byte*)t + 64));
@@ -280,7 +280,7 @@ internal partial class Module1
 	/// <summary>
 	/// ~CServer, in the same order.
 	/// </summary>
-	internal unsafe static void avd([In][Out] CServer* t)
+	internal unsafe static void DestroyServer([In][Out] CServer* t)
 	{
 		DestroyServerP2PSessionConnectFailCallback((CServer.CCallbackInternal_OnP2PSessionConnectFail*)((byte*)t + 128));
 		DestroyServerP2PSessionRequestCallback((CServer.CCallbackInternal_OnP2PSessionRequest*)((byte*)t + 112));
@@ -296,7 +296,7 @@ internal partial class Module1
 	/// <summary>
 	/// ~CLobby: its call results, then its callback members, the last declared first.
 	/// </summary>
-	internal unsafe static void awd([In][Out] CLobby* t)
+	internal unsafe static void DestroyLobby([In][Out] CLobby* t)
 	{
 		DestroyEqValue((eq*)((byte*)t + 184));
 		DestroyErValue((er*)((byte*)t + 144));
@@ -312,7 +312,7 @@ internal partial class Module1
 	/// <summary>
 	/// ~bu: its children map, its attribute map, then its name.
 	/// </summary>
-	internal unsafe static void atl([In][Out] tyti.vdf.bu* t)
+	internal unsafe static void DestroyVdfObject([In][Out] tyti.vdf.bu* t)
 	{
 		DestroyBufferBlockA((BufferBlockA*)((byte*)t + 96));
 		DestroyBufferBlockB((BufferBlockB*)((byte*)t + 32));
@@ -324,7 +324,7 @@ internal partial class Module1
 	/// while it is still in use; it is deleted through its scalar deleting destructor (the first
 	/// slot).
 	/// </summary>
-	internal unsafe static void azv([In][Out] _Fac_node* t)
+	internal unsafe static void DestroyFacetNode([In][Out] _Fac_node* t)
 	{
 		void* facet = *(void**)((byte*)t + 8);
 		void* released = ((delegate* unmanaged[Cdecl]<void*, void*>)(*(void***)facet)[2])(facet);
@@ -355,27 +355,27 @@ internal partial class Module1
 		return new string(chars, 0, length, Encoding.UTF8);
 	}
 
-	internal unsafe static void aug(sbyte* pchName, int nScore, float flTimePlayed)
+	internal unsafe static void ForwardPlayerDetails(sbyte* pchName, int nScore, float flTimePlayed)
 	{
 		WServerBrowser._cur.onPlayerDetails(GetUtf8String(pchName), nScore, flTimePlayed);
 	}
 
-	internal unsafe static void auh(sbyte* pchRule, sbyte* pchValue)
+	internal unsafe static void ForwardServerRule(sbyte* pchRule, sbyte* pchValue)
 	{
 		WServerBrowser._cur.onServerRule(GetUtf8String(pchRule), GetUtf8String(pchValue));
 	}
 
-	internal unsafe static void auk([In] UserStatsReceived_t* pParam)
+	internal unsafe static void ForwardUserStatsReceived([In] UserStatsReceived_t* pParam)
 	{
 		WStats._cur.onUserStatsReceived((long)pParam->m_nGameID, pParam->m_eResult);
 	}
 
-	internal unsafe static void aul([In] UserStatsStored_t* pParam)
+	internal unsafe static void ForwardUserStatsStored([In] UserStatsStored_t* pParam)
 	{
 		WStats._cur.onUserStatsStored((long)pParam->m_nGameID, pParam->m_eResult);
 	}
 
-	internal unsafe static void auo([In] LobbyCreated_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
+	internal unsafe static void ForwardLobbyCreated([In] LobbyCreated_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
 	{
 		if (WLobby.inited)
 		{
@@ -383,7 +383,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void aup([In] LobbyEnter_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
+	internal unsafe static void ForwardLobbyEnter([In] LobbyEnter_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
 	{
 		if (WLobby.inited)
 		{
@@ -391,7 +391,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void auq([In] LobbyGameCreated_t* pParam)
+	internal unsafe static void ForwardLobbyGameCreated([In] LobbyGameCreated_t* pParam)
 	{
 		if (WLobby.inited)
 		{
@@ -399,7 +399,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void aut([In] LobbyChatMsg_t* pParam)
+	internal unsafe static void ForwardLobbyChatMsg([In] LobbyChatMsg_t* pParam)
 	{
 		if (WLobby.inited)
 		{

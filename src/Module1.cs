@@ -883,7 +883,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteClient([In][Out] CClient* t, uint flags)
 	{
-		auv(t);
+		DestroyClient(t);
 		if ((flags & 1) != 0)
 		{
 			delete(t, 96uL);
@@ -930,7 +930,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteServer([In][Out] CServer* t, uint flags)
 	{
-		avd(t);
+		DestroyServer(t);
 		if ((flags & 1) != 0)
 		{
 			delete(t, 144uL);
@@ -1075,7 +1075,7 @@ internal partial class Module1
 
 	internal unsafe static void HandlePlayerDetails([In][Out] CServerBrowser* t, sbyte* pchName, int nScore, float flTimePlayed)
 	{
-		aug(pchName, nScore, flTimePlayed);
+		ForwardPlayerDetails(pchName, nScore, flTimePlayed);
 	}
 
 	internal unsafe static void HandlePlayersFailedToRespond([In][Out] CServerBrowser* t)
@@ -1092,7 +1092,7 @@ internal partial class Module1
 
 	internal unsafe static void HandleServerRule([In][Out] CServerBrowser* t, sbyte* pchRule, sbyte* pchValue)
 	{
-		auh(pchRule, pchValue);
+		ForwardServerRule(pchRule, pchValue);
 	}
 
 	internal unsafe static void HandleRulesFailedToRespond([In][Out] CServerBrowser* t)
@@ -1108,12 +1108,12 @@ internal partial class Module1
 
 	internal unsafe static void HandleUserStatsReceived([In][Out] CStats* t, [In] UserStatsReceived_t* pParam)
 	{
-		auk(pParam);
+		ForwardUserStatsReceived(pParam);
 	}
 
 	internal unsafe static void HandleUserStatsStored([In][Out] CStats* t, [In] UserStatsStored_t* pParam)
 	{
-		aul(pParam);
+		ForwardUserStatsStored(pParam);
 	}
 
 	internal unsafe static void HandleLobbyMatchList([In][Out] CLobby* t, [In] LobbyMatchList_t* pMatchList, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
@@ -1138,17 +1138,17 @@ internal partial class Module1
 
 	internal unsafe static void HandleLobbyCreated([In][Out] CLobby* t, [In] LobbyCreated_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
 	{
-		auo(pCallback, bIOFailure);
+		ForwardLobbyCreated(pCallback, bIOFailure);
 	}
 
 	internal unsafe static void HandleLobbyEnter([In][Out] CLobby* t, [In] LobbyEnter_t* pCallback, [In][MarshalAs(UnmanagedType.U1)] bool bIOFailure)
 	{
-		aup(pCallback, bIOFailure);
+		ForwardLobbyEnter(pCallback, bIOFailure);
 	}
 
 	internal unsafe static void HandleLobbyGameCreated([In][Out] CLobby* t, [In] LobbyGameCreated_t* pParam)
 	{
-		auq(pParam);
+		ForwardLobbyGameCreated(pParam);
 	}
 
 	internal unsafe static void HandleLobbyDataUpdate([In][Out] CLobby* t, [In] LobbyDataUpdate_t* pParam)
@@ -1163,7 +1163,7 @@ internal partial class Module1
 
 	internal unsafe static void HandleLobbyChatMsg([In][Out] CLobby* t, [In] LobbyChatMsg_t* pParam)
 	{
-		aut(pParam);
+		ForwardLobbyChatMsg(pParam);
 	}
 
 	/// <summary>
@@ -1171,7 +1171,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteLobby([In][Out] CLobby* t, uint flags)
 	{
-		awd(t);
+		DestroyLobby(t);
 		if ((flags & 1) != 0)
 		{
 			delete(t, 224uL);
@@ -1241,7 +1241,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteVdfObject([In][Out] tyti.vdf.bu* t, uint flags)
 	{
-		atl(t);
+		DestroyVdfObject(t);
 		if ((flags & 1) != 0)
 		{
 			delete(t, 160uL);
@@ -1345,15 +1345,15 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldRunNativeExit()
 	{
-		// True when ayo holds and apl is clear, or when ayp holds, apr is clear and native startup
-		// is still uninitialized.
-		return (ayo() && !apl) || (ayp() && !apr && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+		// True when HasPerProcessPart holds and ProcessExitListBuilt is clear, or when
+		// HasNativePart holds, NativeStarted is clear and native startup is still uninitialized.
+		return (HasPerProcessPart() && !ProcessExitListBuilt) || (HasNativePart() && !NativeStarted && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsNativeInitialized()
 	{
-		return apj;
+		return DefaultDomainStarted;
 	}
 
 	internal static void ResetUnloadRegistered()
@@ -1397,7 +1397,7 @@ internal partial class Module1
 		// Replaces the load failure message so a later GetHandleTarget reports failure during
 		// default appdomain setup.
 		SetHandleTarget((rb*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		ays();
+		InitializeDefaultAppDomain();
 	}
 
 	[SecurityCritical]
@@ -1419,21 +1419,21 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int RunNativeExitCallback([In][Out] void* cookie)
 	{
-		// Runs the native exit callbacks first, then clears apl so ShouldRunNativeExit no longer
-		// selects the first branch.
+		// Runs the native exit callbacks first, then clears ProcessExitListBuilt so
+		// ShouldRunNativeExit no longer selects the first branch.
 		_exit_callback();
-		apl = false;
-		// _cexit runs only when apo is set, and apo is cleared afterwards, so a second call does
-		// not run the C runtime exit again.
-		if (apo)
+		ProcessExitListBuilt = false;
+		// _cexit runs only when CRuntimeExitPending is set, and CRuntimeExitPending is cleared
+		// afterwards, so a second call does not run the C runtime exit again.
+		if (CRuntimeExitPending)
 		{
 			_cexit();
 			// Reset to uninitialized after _cexit; ShouldRunNativeExit uses this state in its
 			// second branch.
 			__scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-			apo = false;
+			CRuntimeExitPending = false;
 		}
-		apr = false;
+		NativeStarted = false;
 		return 0;
 	}
 
@@ -1447,13 +1447,13 @@ internal partial class Module1
 		// exit callbacks once.
 		if (UnloadRegistered != 0 && Interlocked.Exchange(ref ShutdownStarted, 1) == 0)
 		{
-			// The decrement comes before the app exit callbacks, but azj runs after them; only the
-			// caller that brings apm to zero runs it.
-			bool lastUnload = Interlocked.Decrement(ref apm) == 0;
+			// The decrement comes before the app exit callbacks, but RunLastDomainExit runs after
+			// them; only the caller that brings LoadCount to zero runs it.
+			bool lastUnload = Interlocked.Decrement(ref LoadCount) == 0;
 			RunAppExitCallback();
 			if (lastUnload)
 			{
-				azj();
+				RunLastDomainExit();
 			}
 		}
 	}
@@ -1467,11 +1467,11 @@ internal partial class Module1
 		{
 			// Same counter rule as OnAppDomainUnload, applied on the load-failure path without the
 			// UnloadRegistered and ShutdownStarted checks.
-			bool lastUnload = Interlocked.Decrement(ref apm) == 0;
+			bool lastUnload = Interlocked.Decrement(ref LoadCount) == 0;
 			RunAppExitCallback();
 			if (lastUnload)
 			{
-				azj();
+				RunLastDomainExit();
 			}
 		}
 		catch (Exception ex)
@@ -1504,14 +1504,15 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void LoadNativeModule([In][Out] LanguageSupport* t)
 	{
-		// Tracks whether this load already incremented apm, so a failed load undoes the count only
-		// when it was taken; undoing it without the increment would unbalance the shared counter.
+		// Tracks whether this load already incremented LoadCount, so a failed load undoes the
+		// count only when it was taken; undoing it without the increment would unbalance the
+		// shared counter.
 		bool counted = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			// Sets the failure message before any work is done, so an exception from azg is
-			// reported with this text unless a later step replaces it.
+			// Sets the failure message before any work is done, so an exception from RunLoadStages
+			// is reported with this text unless a later step replaces it.
 			SetHandleTarget((rb*)t, "The C++ module failed to load.\n");
 			// The empty try with the increment in the finally puts the increment in a constrained
 			// region, so a thread abort cannot land between the increment and setting counted.
@@ -1521,18 +1522,18 @@ internal partial class Module1
 			}
 			finally
 			{
-				// Every successful load adds one to apm; OnAppDomainUnload and
+				// Every successful load adds one to LoadCount; OnAppDomainUnload and
 				// HandleLoadFailureUnload each take one back, and whichever brings it to zero runs
-				// azj.
-				Interlocked.Increment(ref apm);
+				// RunLastDomainExit.
+				Interlocked.Increment(ref LoadCount);
 				counted = true;
 			}
-			azg(t);
+			RunLoadStages(t);
 		}
 		catch (Exception ex)
 		{
-			// Undoes the load's share of apm before rethrowing, so a domain that failed to load
-			// does not keep the count above zero for later unloads.
+			// Undoes the load's share of LoadCount before rethrowing, so a domain that failed to
+			// load does not keep the count above zero for later unloads.
 			if (counted)
 			{
 				HandleLoadFailureUnload(t, ex);
@@ -1597,19 +1598,19 @@ internal partial class Module1
 	internal unsafe static void TidyFacetRegistrations([In][Out] _Fac_tidy_reg_t* t)
 	{
 		// Walks the singly linked list from its head; the first field of each node is the next
-		// pointer. The head is moved forward before a node is destroyed and freed, so aru never
-		// points at freed memory.
-		if (aru != null)
+		// pointer. The head is moved forward before a node is destroyed and freed, so
+		// FacetListHead never points at freed memory.
+		if (FacetListHead != null)
 		{
 			do
 			{
-				_Fac_node* node = aru;
-				aru = *(_Fac_node**)aru;
-				azv(node);
+				_Fac_node* node = FacetListHead;
+				FacetListHead = *(_Fac_node**)FacetListHead;
+				DestroyFacetNode(node);
 				// Each node is freed with a size of 16 bytes, matching DeleteFacetNode.
 				delete(node, 16uL);
 			}
-			while (aru != null);
+			while (FacetListHead != null);
 		}
 	}
 
@@ -1618,7 +1619,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DeleteFacetNode([In][Out] _Fac_node* t, uint flags)
 	{
-		azv(t);
+		DestroyFacetNode(t);
 		if ((flags & 1) != 0)
 		{
 			delete(t, 16uL);
@@ -1628,8 +1629,9 @@ internal partial class Module1
 
 	internal unsafe static void RegisterExitCleanup()
 	{
-		// Registers azz with the managed atexit list, so it runs when that list is run at exit.
-		_atexit_m(&azz);
+		// Registers TidyFacetsAtExit with the managed atexit list, so it runs when that list is
+		// run at exit.
+		_atexit_m(&TidyFacetsAtExit);
 	}
 
 	[DebuggerStepThrough]
@@ -1648,9 +1650,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void SetStateObject(object value)
 	{
-		// Clears the stored handle before bad stores the new value.
+		// Clears the stored handle before AllocStateObject stores the new value.
 		StateObjectHandle = null;
-		bad(value);
+		AllocStateObject(value);
 	}
 
 	[DebuggerStepThrough]
@@ -1658,7 +1660,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasStateObject()
 	{
-		return bae() != null;
+		return GetStateObjectTarget() != null;
 	}
 
 	[SecurityCritical]
@@ -1679,12 +1681,12 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static void DecrementInitCount()
 	{
-		// When the count reaches 0, baf runs; decrementing more times than incrementing makes the
-		// count negative, and baf does not run.
+		// When the count reaches 0, FreeStateObject runs; decrementing more times than
+		// incrementing makes the count negative, and FreeStateObject does not run.
 		InitCount--;
 		if (InitCount == 0)
 		{
-			baf();
+			FreeStateObject();
 		}
 	}
 
@@ -1692,16 +1694,16 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static void EnterStateLock()
 	{
-		// Locks on the object from bae; a null result makes Monitor.Enter throw, so
-		// TryEnterStateLock checks HasStateObject first.
-		Monitor.Enter(bae());
+		// Locks on the object from GetStateObjectTarget; a null result makes Monitor.Enter throw,
+		// so TryEnterStateLock checks HasStateObject first.
+		Monitor.Enter(GetStateObjectTarget());
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static void ExitStateLock()
 	{
-		Monitor.Exit(bae());
+		Monitor.Exit(GetStateObjectTarget());
 	}
 
 	[SecurityCritical]
@@ -1757,14 +1759,15 @@ internal partial class Module1
 		int result = 0;
 		if (EnsureStateObject())
 		{
-			// 256 bytes hold 32 eight-byte function pointers, which is the capacity stored in asb.
+			// 256 bytes hold 32 eight-byte function pointers, which is the capacity stored in
+			// __exit_list_size_m.
 			IntPtr buffer = Marshal.AllocHGlobal(256);
 			// The list start is stored encoded with EncodePointer, and the end starts equal to the
 			// start to mark an empty list; readers must call DecodePointer before using the
 			// pointer.
-			asa = (void**)EncodePointer(buffer.ToPointer());
-			ase = asa;
-			asb = 32uL;
+			__onexitbegin_m = (void**)EncodePointer(buffer.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size_m = 32uL;
 			result = 1;
 		}
 		return result;

@@ -21,7 +21,7 @@ public unsafe class ModuleTests
 	private static Exception LoadWhileDllMainAttaches()
 	{
 		// A DllMain attach holds the loader lock, so the native part must refuse to start.
-		Module1.apr = false;
+		Module1.NativeStarted = false;
 		Module1.__scrt_current_native_startup_state = Module1.__scrt_native_startup_state.uninitialized;
 		Module1.__scrt_native_dllmain_reason = 1;
 		LanguageSupport languageSupport;
@@ -40,14 +40,14 @@ public unsafe class ModuleTests
 	[Fact]
 	public void TheModuleStartsOnFirstUseAndAFailedStageIsReportedWithTheCountTakenBack()
 	{
-		Assert.Equal(1, Module1.apm);
+		Assert.Equal(1, Module1.LoadCount);
 		Assert.Equal(1, Module1.UnloadRegistered);
 		Assert.True(Module1.IsNativeInitialized());
 		using (new ModuleState())
 		{
 			var e = Assert.IsType<ModuleLoadException>(LoadWhileDllMainAttaches());
 			Assert.Equal("The C++ module failed to load while attempting to initialize the default appdomain.\n", e.Message);
-			Assert.Equal(1, Module1.apm);
+			Assert.Equal(1, Module1.LoadCount);
 		}
 	}
 
@@ -74,8 +74,8 @@ public unsafe class ModuleTests
 			Module1._atexit_m(&ProcessExit);
 			Module1._initatexit_app_domain();
 			ModuleState.AddAppDomainExit(&AppExit);
-			Module1.apm = 2;
-			Module1.apj = true;
+			Module1.LoadCount = 2;
+			Module1.DefaultDomainStarted = true;
 			Module1.UnloadRegistered = 1;
 			Module1.ShutdownStarted = 0;
 			Module1.OnAppDomainUnload(null, EventArgs.Empty);
@@ -103,7 +103,7 @@ public unsafe class ModuleTests
 			{
 				Assert.Equal(0, Module1._atexit_m(i < 32 ? &First : &Later));
 			}
-			Assert.Equal(64uL, Module1.asb);
+			Assert.Equal(64uL, Module1.__exit_list_size_m);
 			Module1._exit_callback();
 			Assert.Equal(new string('B', 8) + new string('A', 32), log.ToString());
 			Assert.False(Module1.HasStateObject());

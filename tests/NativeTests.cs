@@ -100,9 +100,9 @@ public unsafe class NativeTests
 		var first = (void**)Module1.@new(16);
 		first[0] = second;
 		first[1] = &lastUse;
-		Module1.aru = (_Fac_node*)first;
-		Module1.azz();
-		Assert.True(Module1.aru == null);
+		Module1.FacetListHead = (_Fac_node*)first;
+		Module1.TidyFacetsAtExit();
+		Assert.True(Module1.FacetListHead == null);
 		Assert.Equal(new[] { "decref", "delete 1", "decref in use" }, released);
 	}
 
