@@ -1,6 +1,6 @@
 using std;
 using System;
-using b;
+using CrtImplementationDetails;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
@@ -310,13 +310,13 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// ~bu: its children map, its attribute map, then its name.
+	/// ~basic_object: its children map, its attribute map, then its name.
 	/// </summary>
-	internal unsafe static void DestroyVdfObject([In][Out] tyti.vdf.bu* t)
+	internal unsafe static void DestroyVdfObject([In][Out] tyti.vdf.basic_object* t)
 	{
 		DestroyBufferBlockA((BufferBlockA*)((byte*)t + 96));
 		DestroyBufferBlockB((BufferBlockB*)((byte*)t + 32));
-		DestroyNativeString((bt*)t);
+		DestroyNativeString((basic_string*)t);
 	}
 
 	/// <summary>

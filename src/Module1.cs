@@ -1,6 +1,6 @@
 using std;
 using System;
-using b;
+using CrtImplementationDetails;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
@@ -381,7 +381,7 @@ internal partial class Module1
 	internal static extern unsafe ei* InsertEiValueWithString(
 		el* p0,
 		ei* p1,
-		bt* p2);
+		basic_string* p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -400,7 +400,7 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe tyti.vdf.bu* GetVdfObject(em* p0);
+	internal static extern unsafe tyti.vdf.basic_object* GetVdfObject(em* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -412,7 +412,7 @@ internal partial class Module1
 	internal static extern unsafe ep* InsertEpValueWithString(
 		eo* p0,
 		ep* p1,
-		bt* p2);
+		basic_string* p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -425,9 +425,9 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bt* GetBufferBlockAString(
+	internal static extern unsafe basic_string* GetBufferBlockAString(
 		BufferBlockA* p0,
-		bt* p1);
+		basic_string* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -440,36 +440,36 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe sbyte* GetNativeStringChars(bt* p0);
+	internal static extern unsafe sbyte* GetNativeStringChars(basic_string* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe bt* CopyNativeString(bt* p0, bt* p1);
+	internal static extern unsafe basic_string* CopyNativeString(basic_string* p0, basic_string* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("cytevan.steam.native")]
-	internal static extern unsafe void DestroyNativeString(bt* p0);
+	internal static extern unsafe void DestroyNativeString(basic_string* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe bt* ConstructNativeString(bt* p0, bt* p1);
+	internal static extern unsafe basic_string* ConstructNativeString(basic_string* p0, basic_string* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bt* ConstructNativeString(bt* p0, sbyte* p1);
+	internal static extern unsafe basic_string* ConstructNativeString(basic_string* p0, sbyte* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bt* ConstructNativeString(bt* p0, sbyte* p1, ulong p2);
+	internal static extern unsafe basic_string* ConstructNativeString(basic_string* p0, sbyte* p1, ulong p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe bt* ConstructNativeString(bt* p0);
+	internal static extern unsafe basic_string* ConstructNativeString(basic_string* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bt* AssignNativeString(bt* p0, bt* p1);
+	internal static extern unsafe basic_string* AssignNativeString(basic_string* p0, basic_string* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -524,7 +524,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe bt* MoveNativeString(bt* p0, bt* p1);
+	internal static extern unsafe basic_string* MoveNativeString(basic_string* p0, basic_string* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -577,7 +577,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern unsafe tyti.vdf.bu* ConstructVdfObject(tyti.vdf.bu* p0, ef* p1);
+	internal static extern unsafe tyti.vdf.basic_object* ConstructVdfObject(tyti.vdf.basic_object* p0, ef* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1239,7 +1239,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same flag rule; the object is 160 bytes.
 	/// </summary>
-	internal unsafe static void* DeleteVdfObject([In][Out] tyti.vdf.bu* t, uint flags)
+	internal unsafe static void* DeleteVdfObject([In][Out] tyti.vdf.basic_object* t, uint flags)
 	{
 		DestroyVdfObject(t);
 		if ((flags & 1) != 0)
@@ -1282,7 +1282,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same flag rule; the native string object is 32 bytes.
 	/// </summary>
-	internal unsafe static void* DeleteNativeString([In][Out] bt* t, uint flags)
+	internal unsafe static void* DeleteNativeString([In][Out] basic_string* t, uint flags)
 	{
 		DestroyNativeString(t);
 		if ((flags & 1) != 0)
@@ -1396,7 +1396,7 @@ internal partial class Module1
 	{
 		// Replaces the load failure message so a later GetHandleTarget reports failure during
 		// default appdomain setup.
-		SetHandleTarget((rb*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetHandleTarget((gcroot*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeDefaultAppDomain();
 	}
 
@@ -1406,7 +1406,7 @@ internal partial class Module1
 	{
 		// Changes the reported message to this stage before the unload handler is added, so a
 		// failure while adding it is reported with this text.
-		SetHandleTarget((rb*)t, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((gcroot*)t, "The C++ module failed to load during registration for the unload events.\n");
 		AddUninitializerHandler(OnAppDomainUnload);
 	}
 
@@ -1489,14 +1489,14 @@ internal partial class Module1
 	{
 		// Allocates the GCHandle that later SetHandleTarget and GetHandleTarget calls need;
 		// FreeLanguageSupport must be called to release it.
-		AllocHandle((rb*)t);
+		AllocHandle((gcroot*)t);
 		return t;
 	}
 
 	[SecurityCritical]
 	internal unsafe static void FreeLanguageSupport([In][Out] LanguageSupport* t)
 	{
-		FreeHandle((rb*)t);
+		FreeHandle((gcroot*)t);
 	}
 
 	[SecurityCritical]
@@ -1513,7 +1513,7 @@ internal partial class Module1
 		{
 			// Sets the failure message before any work is done, so an exception from RunLoadStages
 			// is reported with this text unless a later step replaces it.
-			SetHandleTarget((rb*)t, "The C++ module failed to load.\n");
+			SetHandleTarget((gcroot*)t, "The C++ module failed to load.\n");
 			// The empty try with the increment in the finally puts the increment in a constrained
 			// region, so a thread abort cannot land between the increment and setting counted.
 			RuntimeHelpers.PrepareConstrainedRegions();
@@ -1540,7 +1540,7 @@ internal partial class Module1
 			}
 			// The thrown message is whatever string the handle held at the moment of failure, so
 			// the most recent SetHandleTarget call decides which stage is reported.
-			ThrowModuleLoadException(GetHandleTarget((rb*)t), ex);
+			ThrowModuleLoadException(GetHandleTarget((gcroot*)t), ex);
 		}
 		catch
 		{
@@ -1548,22 +1548,22 @@ internal partial class Module1
 			{
 				HandleLoadFailureUnload(t, null);
 			}
-			ThrowModuleLoadException(GetHandleTarget((rb*)t), null);
+			ThrowModuleLoadException(GetHandleTarget((gcroot*)t), null);
 		}
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static string GetHandleTarget([In] rb* t)
+	internal unsafe static string GetHandleTarget([In] gcroot* t)
 	{
-		// The first 8 bytes of an rb hold a GCHandle stored as a 64-bit integer; AllocHandle must
-		// have run first, or the cast gives an invalid handle.
+		// The first 8 bytes of a gcroot hold a GCHandle stored as a 64-bit integer; AllocHandle
+		// must have run first, or the cast gives an invalid handle.
 		GCHandle handle = (GCHandle)new IntPtr(*(long*)t);
 		return (string)handle.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static rb* SetHandleTarget([In][Out] rb* t, [In][Out] string target)
+	internal unsafe static gcroot* SetHandleTarget([In][Out] gcroot* t, [In][Out] string target)
 	{
 		GCHandle handle = (GCHandle)new IntPtr(*(long*)t);
 		handle.Target = target;
@@ -1572,7 +1572,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeHandle([In][Out] rb* t)
+	internal unsafe static void FreeHandle([In][Out] gcroot* t)
 	{
 		GCHandle handle = (GCHandle)new IntPtr(*(long*)t);
 		handle.Free();
@@ -1581,7 +1581,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static rb* AllocHandle([In][Out] rb* t)
+	internal unsafe static gcroot* AllocHandle([In][Out] gcroot* t)
 	{
 		*(long*)t = ((IntPtr)GCHandle.Alloc(null)).ToInt64();
 		return t;

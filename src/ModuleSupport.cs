@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal enum Progress
 	{
@@ -11,7 +11,7 @@ namespace b
 	/// <summary>
 	/// A GCHandle stored as a 64-bit integer.
 	/// </summary>
-	internal struct rb
+	internal struct gcroot
 	{
 		internal long handle;
 	}
@@ -21,7 +21,7 @@ namespace b
 	/// </summary>
 	internal struct LanguageSupport
 	{
-		internal rb message;
+		internal gcroot message;
 	}
 
 	/// <summary>

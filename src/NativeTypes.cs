@@ -5,9 +5,6 @@ using System.Runtime.InteropServices;
 
 internal struct cr { }
 
-[StructLayout(LayoutKind.Sequential, Size = 32)]
-internal struct bt { }
-
 internal struct ef { }
 
 internal struct ei { }

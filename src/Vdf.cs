@@ -7,5 +7,5 @@ namespace tyti.vdf
 	/// map (at 96).
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 160)]
-	internal struct bu { }
+	internal struct basic_object { }
 }

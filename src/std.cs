@@ -2,6 +2,12 @@ using System.Runtime.InteropServices;
 
 namespace std
 {
+	/// <summary>
+	/// A std::string, which a Delete… helper frees with its 32 bytes.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 32)]
+	internal struct basic_string { }
+
 	internal struct exception { }
 
 	internal struct exception_ptr { }

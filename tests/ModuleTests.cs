@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using b;
+using CrtImplementationDetails;
 using Xunit;
 
 // The module's start and exit, run on the module's own static state (see ModuleState).
