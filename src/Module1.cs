@@ -966,7 +966,7 @@ internal partial class Module1
 	internal static void TouchServerInstance(long clientID)
 	{
 		// Reads WServer._cur and discards the value; clientID is not used.
-		WServer currentDefaultAppDomainInstance = WServer._cur;
+		_ = WServer._cur;
 	}
 
 	internal static void ForwardServerP2PSessionConnectFail(long clientID)
@@ -1641,7 +1641,7 @@ internal partial class Module1
 		// A null StateObjectHandle means no state object, and null is returned.
 		if (StateObjectHandle != null)
 		{
-			return (ValueType)GCHandle.FromIntPtr(new IntPtr(StateObjectHandle));
+			return GCHandle.FromIntPtr(new IntPtr(StateObjectHandle));
 		}
 		return null;
 	}
@@ -1779,10 +1779,9 @@ internal partial class Module1
 	{
 		// Same 256-byte, 32-entry encoded list as _initatexit_m, but this method returns 1 even
 		// when no state object exists and nothing is allocated.
-		if (EnsureStateObject() == true)
+		if (EnsureStateObject())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			__onexitbegin_app_domain = (void**)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = (void**)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32uL;
 		}
